@@ -49,7 +49,7 @@ namespace Jalrerel.ReportDomain
             SaveReport(outStream, r);
             outStream.Close();
             System.Xml.Xsl.XslCompiledTransform xform = new System.Xml.Xsl.XslCompiledTransform();
-            xform.Load(JalreRelConstants.REPORT_PATH + transform);
+            xform.Load(Environment.CurrentDirectory + JalreRelConstants.REPORT_PATH + transform);
             xform.Transform(app.LocalPath + "/report_" + destination.GetHashCode().ToString() + ".xml", destination);
 
             // HTML reports need button.png next to them; it is copied only when missing, and a

@@ -1,0 +1,9 @@
+namespace Jalrerel.PluginSDK.DataModel
+{
+    public class TestSettings
+    {
+        public TestSettings(IJalrerelApplication app)
+        {
+        }
+    }
+}
