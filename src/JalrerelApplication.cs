@@ -69,9 +69,8 @@ namespace Jalrerel
             string path = _localPath + PublicData.DEFAULT_BASELINE_PATH;
             if (!File.Exists(path))
                 return;
-            FileStream input = File.OpenRead(path);
-            baseline.Results = BaselineLoader.LoadBaseline(input).Results;
-            input.Close();
+            using (FileStream input = File.OpenRead(path))
+                baseline.Results = BaselineLoader.LoadBaseline(input).Results;
         }
     }
 }

@@ -89,9 +89,9 @@ namespace Jalrerel.ReportDomain
                 // from the report, and a file whose GUID is already present makes Add throw.
                 foreach (string file in Directory.GetFiles(BASELINE_LIBRARY_STATE))
                 {
-                    FileStream input = File.OpenRead(file);
-                    Baseline b = BaselineLoader.LoadBaseline(input);
-                    input.Close();
+                    Baseline b;
+                    using (FileStream input = File.OpenRead(file))
+                        b = BaselineLoader.LoadBaseline(input);
                     _baselineLibrary.Add(b.GUID, new BaselineLibraryItem() { System = b, ShowInReport = false });
                 }
             }
