@@ -178,12 +178,12 @@ namespace Jalrerel.ReportDomain
 
             List<Thread> threads = new List<Thread>();
             // One thread per baseline. Baselines with the same name write to the same files.
-            foreach (Baseline Test_Result in app.Data.CurrentReport.Baselines)
+            foreach (Baseline baseline in app.Data.CurrentReport.Baselines)
             {
                 Thread t = new Thread(rb.GenerateReport);
                 t.CurrentCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
                 t.CurrentUICulture = System.Threading.Thread.CurrentThread.CurrentUICulture;
-                t.Start(Test_Result);
+                t.Start(baseline);
                 threads.Add(t);
             }
             foreach (Thread t in threads)
