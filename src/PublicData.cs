@@ -112,20 +112,19 @@ namespace Jalrerel.ReportDomain
             SystemGrades.Clear();
             foreach (var line in lines)
             {
-                string[] input = line.Split('|');
+                string[] fields = line.Split('|');
                 SystemGrade newSG = new SystemGrade();
-                newSG.Name = input[0];
-                newSG.Description = input[1];
+                newSG.Name = fields[0];
+                newSG.Description = fields[1];
 
-                string[] preSysWeights = input[2].Split(',');
-                foreach (var comp in preSysWeights)
+                string[] components = fields[2].Split(',');
+                foreach (var comp in components)
                 {
-                    string[] componentStuff = comp.Split('=');
-                    int resultId = int.Parse(componentStuff[0]);
-                    double weight = double.Parse(componentStuff[1], CultureInfo.InvariantCulture);
-                    double normal = double.Parse(componentStuff[2], CultureInfo.InvariantCulture);
-                    SystemGradeComponent comp2 = new SystemGradeComponent() { ResultID = resultId, Weight = weight, Normal = normal };
-                    newSG.Components.Add(comp2);
+                    string[] componentParts = comp.Split('=');
+                    int resultId = int.Parse(componentParts[0]);
+                    double weight = double.Parse(componentParts[1], CultureInfo.InvariantCulture);
+                    double normal = double.Parse(componentParts[2], CultureInfo.InvariantCulture);
+                    newSG.Components.Add(new SystemGradeComponent() { ResultID = resultId, Weight = weight, Normal = normal });
                 }
                 SystemGrades.Add(newSG);
             }
